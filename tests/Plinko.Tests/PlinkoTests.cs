@@ -76,10 +76,15 @@ namespace Plinko.Tests
             Assert.Equal("Aiming", player.Get<object>("turnState").ToString());
             Assert.Equal(24, player.Disc.Y, 3);
 
-            player.Drag(0, 20, 3);
+            player.Drag(0, 60, 3);
             Assert.Equal("Running", player.Get<object>("turnState").ToString());
-            player.FramesUntil(() => player.Get<int>("lastCollisionBodyID") != 500);
-            Assert.True(player.Disc.Y > 100);
+            player.FramesUntil(() =>
+            {
+                Assert.InRange(player.Disc.X, 15 + 24 - 1, 480 - 15 - 24 + 1);
+                Assert.InRange(player.Disc.Y, 24 - 1, 800 - 15 - 24 + 1);
+                return player.Get<object>("turnState").ToString() == "Aiming";
+            });
+            Assert.Equal(new Vector2(240, 24), player.Disc);
             Assert.NotEqual(500, player.Get<int>("lastCollisionBodyID"));
 
             player.Game.loadScreenManager.soundOn = false;
