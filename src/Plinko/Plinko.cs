@@ -24,6 +24,9 @@ namespace Plinko
         public enum GameState { Start, Running }
         public GameState gameState;
 
+        //the phone's Back key is pressed for one frame, a game controller's is held: act on the press
+        ButtonState lastBackState;
+
         public Plinko()
         {
             graphics = new GraphicsDeviceManager(this);
@@ -80,7 +83,8 @@ namespace Plinko
         protected override void Update(GameTime gameTime)
         {
             // Allows the game to exit
-            if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
+            ButtonState backState = GamePad.GetState(PlayerIndex.One).Buttons.Back;
+            if (backState == ButtonState.Pressed && lastBackState == ButtonState.Released)
             {
                 if (gameState == GameState.Running)
                 {
@@ -91,6 +95,7 @@ namespace Plinko
                     this.Exit();
                 }
             }
+            lastBackState = backState;
             if (gameState == GameState.Start)
             {
                 loadScreenManager.Visible = true;

@@ -18,9 +18,16 @@ namespace Plinko.Tests
     public class Player
     {
         [DllImport("libSDL2-2.0.so.0")]
-        private static extern void SDL_PumpEvents();
+        private static extern int SDL_JoystickAttachVirtual(int type, int axes, int buttons, int hats);
+        [DllImport("libSDL2-2.0.so.0")]
+        private static extern IntPtr SDL_JoystickOpen(int deviceIndex);
+        [DllImport("libSDL2-2.0.so.0")]
+        private static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
 
         public readonly Plinko Game;
+        //the body of Game.Run's loop that takes SDL's events, which RunOneFrame leaves out
+        private readonly Action handleEvents;
+        private IntPtr controller;
 
         //soundSetting: what file.dat holds at the start; null: no file.dat
         public Player(string soundSetting = null)
@@ -34,6 +41,8 @@ namespace Plinko.Tests
             }
             Game = new Plinko();
             Game.Components.Add(new MouseTouchScreen(Game));
+            handleEvents = (Action)Delegate.CreateDelegate(typeof(Action),
+                typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game), "SdlRunLoop");
             Frames(5);
         }
 
@@ -41,7 +50,7 @@ namespace Plinko.Tests
         {
             for (int i = 0; i < count; i++)
             {
-                SDL_PumpEvents();
+                handleEvents();
                 Game.RunOneFrame();
             }
         }
@@ -72,6 +81,20 @@ namespace Plinko.Tests
             for (int i = 0; i < steps; i++)
                 Mouse("mousemove_relative -- " + dx + " " + dy);
             Mouse("mouseup 1");
+        }
+
+        //presses Back on a virtual game controller for a few frames
+        public void PressBack()
+        {
+            if (controller == IntPtr.Zero)
+            {
+                controller = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 0));
+                Frames(2);
+            }
+            SDL_JoystickSetVirtualButton(controller, 4, 1);
+            Frames(3);
+            SDL_JoystickSetVirtualButton(controller, 4, 0);
+            Frames(2);
         }
 
         public void Start()

@@ -96,6 +96,21 @@ namespace Plinko.Tests
         }
 
         [Fact]
+        public void BackLeavesTheGameForTheStartScreenThenExits()
+        {
+            Player player = new Player();
+            bool exiting = false;
+            player.Game.Exiting += (sender, e) => exiting = true;
+            player.Start();
+            player.PressBack();
+            Assert.Equal(Plinko.GameState.Start, player.Game.gameState);
+            Assert.True(player.Game.loadScreenManager.Visible);
+            Assert.False(exiting);
+            player.PressBack();
+            Assert.True(exiting);
+        }
+
+        [Fact]
         public void DiscAtRestInASlotScoresItsPoints()
         {
             Player player = new Player();
