@@ -12,13 +12,13 @@ namespace FarseerPhysics.Dynamics.Contacts
 
 namespace FarseerPhysics.Dynamics
 {
-    public enum BodyType { Static, Kinematic, Dynamic }
+    public enum BodyType { Static, Dynamic }
 
     public delegate bool OnCollisionEventHandler(Fixture fixtureA, Fixture fixtureB, Contact contact);
 
     public class Fixture
     {
-        public Fixture(Body body)
+        internal Fixture(Body body)
         {
             Body = body;
         }

@@ -106,7 +106,7 @@ namespace Plinko.Tests
         public void DropInto(float slotX)
         {
             int drop = Get<int>("drop");
-            Drag(0, 7, 6);
+            Drag(0, 10, 5);
             SpriteManager.setDiscLocation(new Vector2(slotX, 740));
             FramesUntil(() => Get<int>("drop") != drop || Get<object>("turnState").ToString() == "Completed");
         }
