@@ -41,9 +41,9 @@ namespace FarseerPhysics.Dynamics
         {
             this.radius = radius;
             this.halfSize = halfSize;
-            float area = radius > 0 ? MathHelper.Pi * radius * radius : 4 * halfSize.X * halfSize.Y;
-            mass = density * area;
-            inertia = radius > 0 ? mass * radius * radius / 2 : mass * halfSize.LengthSquared() / 3;
+            //only circles move, so only theirs matter
+            mass = density * MathHelper.Pi * radius * radius;
+            inertia = mass * radius * radius / 2;
             Position = position;
             BodyType = BodyType.Static;
             BodyId = world.bodies.Count;
