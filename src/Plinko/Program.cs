@@ -3,7 +3,7 @@ namespace Plinko
     public static class Program
     {
         /// <summary>
-        /// The start: the game, with the mouse standing in for the phone's touch screen.
+        /// Runs the game, with the mouse standing in for the phone's touch screen.
         /// </summary>
         static void Main()
         {

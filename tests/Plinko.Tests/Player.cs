@@ -12,7 +12,7 @@ using Xunit;
 namespace Plinko.Tests
 {
     /// <summary>
-    /// Plays the game as Program.cs joins it, frame by frame, with the mouse moved by xdotool.
+    /// Plays the game as Program.cs sets it up, frame by frame, with the mouse moved by xdotool.
     /// The game is never disposed: MonoGame's sound, once shut down, does not start again in the process.
     /// </summary>
     public class Player
