@@ -157,7 +157,7 @@ namespace Plinko
                         }
                         while (TouchPanel.IsGestureAvailable)
                         {
-                            gesture = TouchPanel.ReadGesture();
+                            TouchPanel.ReadGesture();
                         }
                     }
                     break;
